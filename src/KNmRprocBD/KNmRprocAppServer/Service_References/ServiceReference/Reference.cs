@@ -17,6 +17,7 @@ namespace KNmRprocBD.ServiceReference {
         object AS_DataRequest(string ProviderName, object[] Data);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://kactus/IKNmRprocWCF/AS_GetProviderNames", ReplyAction="http://kactus/IKNmRprocWCF/AS_GetProviderNamesResponse")]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(object[]))]
         object AS_GetProviderNames();
         
         [System.ServiceModel.OperationContractAttribute(Action="http://kactus/IKNmRprocWCF/AS_GetParams", ReplyAction="http://kactus/IKNmRprocWCF/AS_GetParamsResponse")]
