@@ -1,5 +1,7 @@
 using System;
+using System.Reflection;
 using System.Runtime.InteropServices;
+using System.ServiceModel;
 using Xunit;
 
 namespace KNmRprocBD.Tests
@@ -46,6 +48,30 @@ namespace KNmRprocBD.Tests
             Assert.Equal("ana", ((Object[])datosSalida)[0]);
             this.servidor.Reiniciar();
             Assert.Contains("El tiempo de inactividad ha sido superado", Assert.Throws<COMException>(() => gateway.Generic(new Object[] { 1 }, out datosSalida)).Message);
+        }
+
+        [Fact]
+        public void UnTiempoAgotadoNoReenviaLosCambios()
+        {
+            KNmRproc cambios = this.servidor.Conectar("ana");
+            KNmRproc sentencias = this.servidor.Conectar("ana");
+            FieldInfo canal = typeof(KNmRproc).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance);
+            ((IContextChannel)canal.GetValue(cambios)).OperationTimeout = TimeSpan.FromSeconds(1);
+            ((IContextChannel)canal.GetValue(sentencias)).OperationTimeout = TimeSpan.FromSeconds(1);
+            Object owner = null;
+            int errores;
+            Object datosSalida;
+            string error;
+            this.servidor.Pausar();
+            try
+            {
+                Assert.Contains("El tiempo de inactividad ha sido superado", Assert.Throws<COMException>(() => cambios.AS_ApplyUpdates("clientes", new Object[] { "a" }, 0, out errores, ref owner)).Message);
+                Assert.Contains("El tiempo de inactividad ha sido superado", Assert.Throws<COMException>(() => sentencias.EjecutarSQL(new Object[] { "insert" }, out datosSalida, out error)).Message);
+            }
+            finally
+            {
+                this.servidor.Reiniciar();
+            }
         }
     }
 }

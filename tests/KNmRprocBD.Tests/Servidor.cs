@@ -39,6 +39,11 @@ namespace KNmRprocBD.Tests
             return gateway;
         }
 
+        public void Pausar()
+        {
+            Process.Start("kill", "-STOP " + this.proceso.Id).WaitForExit();
+        }
+
         public void Reiniciar()
         {
             this.Dispose();

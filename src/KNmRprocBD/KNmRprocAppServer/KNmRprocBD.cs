@@ -75,18 +75,7 @@ namespace KNmRprocBD
      }
      catch (System.TimeoutException TimeoutEx)
      {
-        this.InicializaServer();
-        Object obj = new Object();
-        obj = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-
-        if (obj == null)
-        {
-            return System.DBNull.Value;
-        }
-        else
-        {
-            return obj;
-        }
+        throw new System.Runtime.InteropServices.COMException(TimeoutEx.GetType().FullName + Message);
      }
      catch (System.Exception ex)
      {
@@ -514,11 +503,7 @@ namespace KNmRprocBD
         }
         catch (System.TimeoutException TimeoutEx)
         {
-            this.InicializaServer();
-            arrayDataIn = (Object[]) pDataIN;
-            int s = com.EjecutarSQL(arrayDataIn, out arrayDataOut, out pStError);
-            pDataOUT = arrayDataOut;
-            return s;
+            throw new System.Runtime.InteropServices.COMException(TimeoutEx.GetType().FullName + "  " + Message);
         }
         catch (System.Exception ex)
         {
