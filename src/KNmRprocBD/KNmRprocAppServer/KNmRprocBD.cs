@@ -19,8 +19,8 @@ namespace KNmRprocBD
     private Object g_data_in;
     private Object g_data_out;
     private String g_Txterror;
-    private String g_valueA;
-    private String g_valueB;
+    private String g_servidor;
+    private String g_puerto;
 
 
     public KNmRproc()
@@ -28,7 +28,7 @@ namespace KNmRprocBD
 
     private void InicializaServer()
     {
-        this.Set_Appserver(this.g_valueA, this.g_valueB);
+        this.Set_Appserver(this.g_servidor, this.g_puerto);
         int i = ProgramLogin(this.g_data_in,out this.g_data_out, out this.g_Txterror);
         if (i == 1)
         {
@@ -270,11 +270,11 @@ namespace KNmRprocBD
 
     #region IRemoteGateway Members
 
-    public void Set_Appserver(string valueA, string valueB)
+    public void Set_Appserver(string servidor, string puerto)
     {
-        this.g_valueA = valueA;
-        this.g_valueB = valueB;
-        this.com = new KactusDiscovery.ServiceWrapper<IKNmRprocWCF>(valueA, valueB).Channel;
+        this.g_servidor = servidor;
+        this.g_puerto = puerto;
+        this.com = new KactusDiscovery.ServiceWrapper<IKNmRprocWCF>(servidor, puerto).Channel;
     }
 
     public int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError)
