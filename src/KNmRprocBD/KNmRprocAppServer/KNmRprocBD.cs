@@ -42,8 +42,7 @@ namespace KNmRprocBD
     {
         try
         {
-            Object obj = new Object();
-            obj = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+            Object obj = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
 
             if (obj == null)
             {
@@ -61,8 +60,7 @@ namespace KNmRprocBD
      catch (System.ServiceModel.CommunicationException commException)
      {
         this.InicializaServer();
-        Object obj = new Object();
-        obj = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+        Object obj = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
 
         if (obj == null)
         {
